@@ -1,0 +1,43 @@
+using UnityEngine;
+
+public class controlmusica : MonoBehaviour
+{
+    public AudioSource intro;
+    public AudioSource loopeado;
+    public AudioSource apertura;
+    public AudioSource caminado;
+    public AudioSource hablar;
+    
+    // Start is called before the first frame update
+    void Start()
+    {
+        
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+
+    /// <summary>
+    /// These wrappers are called from Player; caminarpositivo runs every physics step while arrows
+    /// are held, so the walk sound restarts each step.
+    /// </summary>
+    public void puerta()
+    {
+        apertura.Play();
+    }
+    public void conversacion()
+    {
+        hablar.Play();
+    }
+    public void caminarpositivo()
+    {
+        caminado.Play();
+    }
+    public void caminarnegativo()
+    {
+        caminado.Stop();
+    }
+}
