@@ -219,8 +219,8 @@ public class Ejemplo
         player.limites.reasignarLimites(-6, 12, 0, -2);
         Puerta(calle, interior, 3, 3);
         Puerta(interior, calle, 0, 5);
-        Personaje(0, "Ana", 1.5f, new[] { "Hola, forastero.", "Hola, Ana.", "Toma esta llave.", "¡Gracias!" }, new[] { 2, 4 }, "Llave", "Mapa");
-        Personaje(1, "Beto", 6, new[] { "¿Buscas trabajo?", "Sí, Beto." }, new[] { 2 }, "Carta");
+        Personaje(0, "Ana", 1.5f, new[] { "Hola, forastero.", "Hola, Ana.", "Toma esta llave.", "¡Gracias!" }, new[] { 2, 4, 4, 4, 4 }, "Llave", "Mapa", "Anillo", "Vela", "Libro");
+        Personaje(1, "Beto", 6, new[] { "¿Buscas trabajo?", "Sí, Beto." }, new[] { 2, 2, 2, 2, 2 }, "Carta", "Pala", "Hacha", "Red", "Caña");
     }
 
     Limites Area(string nombre, float izq, float der, float arriba, float abajo, bool activa)

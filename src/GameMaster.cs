@@ -128,8 +128,13 @@ public class GameMaster : MonoBehaviour
     {
         chatactual = recibe;
         // When the line counter reaches the current stop value, the next object for this character
-        // unlocks and the chat closes; the stop point then moves on.
-        if(contadores[chatactual] == altos[chatactual, puntos[chatactual]])
+        // unlocks and the chat closes; the stop point then moves on. Once all five are reached, the chat
+        // just closes.
+        if (puntos[chatactual] == 5)
+        {
+            salidaChat();
+        }
+        else if(contadores[chatactual] == altos[chatactual, puntos[chatactual]])
         {
             NPChats[chatactual].text = "";
             Pchat.text = "";

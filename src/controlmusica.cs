@@ -22,7 +22,7 @@ public class controlmusica : MonoBehaviour
 
     /// <summary>
     /// These wrappers are called from Player; caminarpositivo runs every physics step while arrows
-    /// are held, so the walk sound restarts each step.
+    /// are held, so it starts the walk sound only when it isn't already playing.
     /// </summary>
     public void puerta()
     {
@@ -34,7 +34,7 @@ public class controlmusica : MonoBehaviour
     }
     public void caminarpositivo()
     {
-        caminado.Play();
+        if (!caminado.isPlaying) caminado.Play();
     }
     public void caminarnegativo()
     {

@@ -162,6 +162,10 @@ public class JuegoTests
         juego.Linea("espacio");
         Assert.Equal("¿Buscas trabajo?", juego.gameMaster.NPChats[1].text);
         Assert.Equal(new[] { 4, 1 }, juego.gameMaster.contadores[..2]);
+        for (int n = 0; n < 7; n++) juego.Linea("espacio");
+        Assert.True(Activo(juego, "Caña"));
+        juego.Linea("espacio");
+        Assert.False(Activo(juego, "DialogoBeto"));
     }
 
     [Fact]
